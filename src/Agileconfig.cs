@@ -1,0 +1,304 @@
+using System.Data.Common;
+using UnityEngine;
+using SimpleJSON;
+using System;
+using System.Text;
+using System.Collections;
+using Object = System.Object;
+using System.Collections.Generic;
+using UnityEngine.Networking;
+using System.Globalization;
+using UnityEngine.SceneManagement;
+using Mono.Data.Sqlite;
+using TELDALOR.DB;
+using System.Data;
+using UnityEngine.UI;
+
+/// <summary>
+/// Agileconfig is used for getting the  config values for like ApplicationId,
+/// Url,Database Name.
+/// It Also check if the data is from Database to send or live data,
+/// For send the log to server.
+/// Agileconfig is only connected to Server
+/// </summary>
+public class Agileconfig : Agilelog
+{
+   
+    /// <summary>
+    /// Every event is posted as a form to this one endpoint; the same address appears in
+    /// Agileconfigtransaction and both need changing together.
+    /// </summary>
+    private String url = "https://log.analytics.example:8080/log.js";
+    private String sdkversion = "1.0";
+
+    protected String eventtype;
+    protected String appid;
+    protected String androidid;
+    protected String advertisementid;
+    protected String time;
+    protected String values;
+    protected String appidfromjson;
+    public String internetconnection1;
+    public String applanguage1;
+    public String Applicationversion1;
+    public String devicename1;
+    public String devicemodel1;
+    public String osname1;
+    public String osversion1;
+    public String plaform1;
+    public String currentdatetime;
+    public String packagename1;
+    protected String longitude1;
+    protected String lattitude1;
+    protected String datetime1;
+    protected String timezone1;
+    protected String dbtimezone;
+    protected String Countrycode;
+    protected String JSONdatastring;
+    protected String postalcode;
+    protected String Statename;
+    protected String Countryname;
+    protected String City;
+    Agileconfig agl;
+    /// <summary>
+    /// Static, so the location found by one instance is reused by every later instance; "false"
+    /// marks a position that is not yet known.
+    /// </summary>
+    protected static String currentlongtitude = "false";
+    protected static String currentlattitude;
+    public Text t1;
+
+    void Awake()
+    {
+        currentdatetime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        // A fix reported as exactly 0,0 is treated as no fix and sent as "false".
+        if ((currentlattitude == "0") && (currentlongtitude == "0"))
+        {
+            currentlattitude = "false";
+            currentlongtitude = "false";
+        }
+        // Fallback country code from the OS region; Getvalues overwrites it when the IP lookup
+        // succeeds.
+        Countrycode = RegionInfo.CurrentRegion.ToString();
+        // Started by name, so renaming Getvalues breaks this call without a compile error.
+        StartCoroutine("Getvalues");
+    }
+
+    IEnumerator Start()
+    {
+        //Check if user has location service enabled
+        if (!Input.location.isEnabledByUser)
+        {
+            currentlattitude = "false";
+            currentlongtitude = "false";
+            yield break;
+        }
+
+        // Starts the location service.
+        Input.location.Start();
+
+        // Waits until the location service initializes
+        int maxWait = 2;
+        // Waits at most about two seconds; the first event of a session may still go out with
+        // "false" coordinates.
+        while (Input.location.status == LocationServiceStatus.Initializing && maxWait > 0)
+        {
+            yield return new WaitForSeconds(1);
+            maxWait--;
+        }
+
+        // If the service didn't initialize in time this cancels location service use.
+        if (maxWait < 1)
+        {
+            print("Timed out");
+            yield break;
+        }
+
+        // If the connection failed this cancels location service use.
+        if (Input.location.status == LocationServiceStatus.Failed)
+        {
+            print("Unable to determine device location");
+            yield break;
+        }
+        else
+        {
+            // float.ToString uses the current culture, so some locales send a comma as the decimal
+            // separator.
+            currentlattitude = Input.location.lastData.latitude.ToString();
+            currentlongtitude = Input.location.lastData.longitude.ToString();
+            // Stops the location service if there is no need to query location updates continuously.
+            Input.location.Stop();
+        }
+    }
+
+    IEnumerator Getvalues()
+    {
+        // Plain HTTP lookup; platforms that block cleartext traffic will take the error branch and
+        // keep the stale PlayerPrefs values.
+        UnityWebRequest www = UnityWebRequest.Get("http://ip-api.com/json");
+        yield return www.SendWebRequest();
+        if (www.isNetworkError || www.isHttpError)
+        {
+            Debug.Log(www.error);
+        }
+        else
+        {
+            JSONdatastring = www.downloadHandler.text;
+            var jsonFile = JSON.Parse(JSONdatastring);
+
+            City = jsonFile["city"].Value;
+
+
+            Countryname = jsonFile["country"].Value;
+            Statename = jsonFile["regionName"].Value;
+
+
+            postalcode = jsonFile["zip"].Value;
+            Countrycode = jsonFile["countryCode"].Value;
+
+
+            // Results are cached in PlayerPrefs because Upload reads them from there, not from
+            // these fields, and it may run before this request finishes.
+            PlayerPrefs.SetString("City", City);
+            PlayerPrefs.SetString("Countryname", Countryname);
+
+            PlayerPrefs.SetString("Statename", Statename);
+            PlayerPrefs.SetString("postalcode", postalcode);
+            PlayerPrefs.SetString("countryCode", Countrycode);
+
+
+
+        }
+    }
+    /// <summary>
+    /// Callinconfig is used for initiating the Rest API Call
+    /// </summary>
+    public static void Callinconfig()
+    {
+        // Each event makes a new GameObject that is never destroyed, so one object stays behind
+        // for every event sent.
+        new GameObject().AddComponent<Agileconfig>().Datagetter();
+    }
+
+
+    /// <summary>
+    /// Datagetter is used for initiating the Rest API Call
+    /// </summary>
+    public void Datagetter()
+    {
+
+        // The event data comes from statics set just before this call, so the next event
+        // overwrites them; copying them here keeps this upload's values fixed.
+        appidfromjson = Applicationid;
+        androidid = Androidid;
+        eventtype = Eventtype;
+        values = Values;
+        advertisementid = Advertisingid;
+        time = Timer;
+
+        internetconnection1 = Connectiontype();
+        applanguage1 = applanguage;
+        devicename1 = devicename;
+        devicemodel1 = devicemodel;
+        osname1 = osname;
+        osversion1 = onlyosversion;
+        timezone1 = timezone;
+        Applicationversion1 = Applicationversion;
+        packagename1 = packagename;
+
+        // Must run before Upload so the db_* fields are filled or blanked before the form is
+        // built.
+        Tocheckfromdb();
+        StartCoroutine(Upload());
+    }
+
+    /// <summary>
+    /// Tocheckfromdb is used for checking if the data is from database,
+    /// If the data is from database it will get the current details
+    /// </summary>
+    public void Tocheckfromdb()
+    {
+        if (fromdb == true)
+        {
+            datetime1 = datetime;
+            longitude1 = longitude;
+            lattitude1 = lattitude;
+            dbtimezone = timezone;
+            // Resetting the flag lets only one upload pick up the stored record's time and
+            // position.
+            fromdb = false;
+        }
+        else
+        {
+            datetime1 = "";
+            longitude1 = "";
+            lattitude1 = "";
+            dbtimezone = "";
+        }
+    }
+
+    /// <summary>
+    /// using coroutine for setting the values
+    /// </summary>
+    /// <returns></returns>
+    IEnumerator Upload()
+    {
+        // Empty strings when the IP lookup has never succeeded on this device.
+        string cityname = PlayerPrefs.GetString("City");
+        string countryname = PlayerPrefs.GetString("Countryname");
+        string state = PlayerPrefs.GetString("Statename");
+        string zip = PlayerPrefs.GetString("postalcode");
+        string cCode = PlayerPrefs.GetString("countryCode");
+        WWWForm form = new WWWForm();
+        form.AddField("app_id", appidfromjson);
+        form.AddField("android_id", androidid);
+        form.AddField("event_type", eventtype);
+        form.AddField("event_value", values);
+        form.AddField("timestamp_diff", time);
+        form.AddField("advertising_id", advertisementid);
+        form.AddField("wifi", internetconnection1);
+        form.AddField("device_brand", devicename1);
+        form.AddField("device_language", applanguage1);
+        form.AddField("device_model", devicemodel1);
+        form.AddField("os_name", osname1);
+        form.AddField("os_version", osversion1);
+        form.AddField("app_version", Applicationversion1);
+        form.AddField("sdk_version", sdkversion);
+        form.AddField("cur_longitude", currentlongtitude);
+        form.AddField("cur_latitude", currentlattitude);
+        form.AddField("platform", "UNITY");
+        form.AddField("cur_device_date_time", currentdatetime);
+        form.AddField("cur_device_time_zone", timezone1);
+        // Stored coordinates are not sent from here; longitude1 and lattitude1 are filled but
+        // never posted.
+        form.AddField("db_longitude", "false");
+        form.AddField("db_latitude", "false");
+        form.AddField("db_device_date_time", datetime1);
+        form.AddField("db_device_time_zone", dbtimezone);
+        form.AddField("package_name", packagename1);
+        form.AddField("address", cityname);
+        form.AddField("locality", state);
+        form.AddField("postal_code", zip);
+        form.AddField("country_name", countryname);
+        form.AddField("country_code", cCode);
+        form.AddField("imei1", "");
+        form.AddField("imei2", "");
+
+
+        // The using block disposes the request once it finishes, whatever the outcome; failures
+        // are only logged and the event is not queued again.
+        using (UnityWebRequest www = UnityWebRequest.Post(url, form))
+        {
+            yield return www.SendWebRequest();
+            if (www.isNetworkError || www.isHttpError)
+            {
+                Debug.Log(www.error);
+            }
+            else
+            {
+                Debug.Log("Form upload complete!");
+            }
+        }
+    }
+}
