@@ -270,10 +270,9 @@ public class Agileconfig : Agilelog
         form.AddField("platform", "UNITY");
         form.AddField("cur_device_date_time", currentdatetime);
         form.AddField("cur_device_time_zone", timezone1);
-        // Stored coordinates are not sent from here; longitude1 and lattitude1 are filled but
-        // never posted.
-        form.AddField("db_longitude", "false");
-        form.AddField("db_latitude", "false");
+        // The stored record's coordinates, filled by Tocheckfromdb.
+        form.AddField("db_longitude", longitude1);
+        form.AddField("db_latitude", lattitude1);
         form.AddField("db_device_date_time", datetime1);
         form.AddField("db_device_time_zone", dbtimezone);
         form.AddField("package_name", packagename1);

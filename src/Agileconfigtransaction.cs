@@ -260,9 +260,9 @@ public class Agileconfigtransaction : AgileTransaction
         form.AddField("platform", "UNITY");
         form.AddField("cur_device_date_time", currentdatetime);
         form.AddField("cur_device_time_zone", timezone1);
-        // Fixed values are posted here, not the stored coordinates.
-        form.AddField("db_longitude", "12");
-        form.AddField("db_latitude", "12");
+        // The stored record's coordinates, filled by Tocheckfromdb.
+        form.AddField("db_longitude", longitude1);
+        form.AddField("db_latitude", lattitude1);
         form.AddField("db_device_date_time", datetime1);
         form.AddField("db_device_time_zone", dbtimezone);
         form.AddField("package_name", packagename1);

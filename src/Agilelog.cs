@@ -74,8 +74,8 @@ public class Agilelog : MonoBehaviour
     protected String trackuninstall;
     String path;
     /// <summary>
-    /// Set by sync after the server send has already started, and read by the next Datagetter, so
-    /// stored values go with the following upload.
+    /// Set by sync before it sends a stored record; Datagetter reads and clears it, so the db_*
+    /// fields go with that record's upload.
     /// </summary>
     public static bool fromdb = false;
     String JsonDataString;
@@ -579,10 +579,9 @@ public class Agilelog : MonoBehaviour
         // uses statics and a static call.
         Agilelog agl = new Agilelog();
 
-        agl.Sendlogtoserver(appid, androidid, eventType, values, advertisementid, time);
-        // Set after the send is started; Datagetter has already run Tocheckfromdb, so the flag
-        // affects the next upload.
+        // Set before the send, because Datagetter runs Tocheckfromdb during it.
         fromdb = true;
+        agl.Sendlogtoserver(appid, androidid, eventType, values, advertisementid, time);
     }
 
     /// <summary>

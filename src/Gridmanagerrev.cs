@@ -692,6 +692,6 @@ public class Gridmanagerrev : MonoBehaviour
         finalScoreCount = points;
         Debug.Log("your final score count is =" + finalScoreCount);
         PlayerPrefs.SetInt("CurrentScorerev", finalScoreCount);
-        scoreText.text = PlayerPrefs.GetInt("CurrentScore", 0).ToString();
+        scoreText.text = PlayerPrefs.GetInt("CurrentScorerev", 0).ToString();
     }
 }

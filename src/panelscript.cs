@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Mono.Data.Sqlite;
 using System.Data;
-using XOGOS.DB;
+using TELDALOR.DB;
 
 
 
