@@ -178,6 +178,24 @@ public class GameTests
     }
 
     [Fact]
+    public void ASwipeCountsPastTheDeadZoneAlongItsLongerAxis()
+    {
+        Boot();
+        Run("click normal");
+        SetBoard(Find<GridManager>(), ". . . .", ". 2 . .", ". . . .", ". . . .");
+        foreach (Vector3 end in new[] { new Vector3(60f, -60f, 0f), new Vector3(150f, -120f, 0f) })
+        {
+            Input.Pointer(true, new Vector3(0f, 0f, 0f));
+            Engine.Step();
+            Input.Pointer(false, end);
+            Engine.Step();
+            Engine.Step();
+        }
+        Assert.Equal("2", Player.Board()[3, 1]);
+        Assert.Equal("1", Text("moves"));
+    }
+
+    [Fact]
     public void GameIsOverOnlyOnAFullBoardWithoutEqualNeighbours()
     {
         Boot();

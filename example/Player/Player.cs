@@ -15,6 +15,12 @@ public static class Player
 {
     public static void Main()
     {
+        // Unless told otherwise, the code's two fixed addresses go to the stand-in server's usual port
+        // on this machine, never to the outside.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_URL_MAP")))
+        {
+            Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://log.analytics.example:8080=http://127.0.0.1:8765;http://ip-api.com=http://127.0.0.1:8765");
+        }
         Boot();
         Console.Out.Write(Screen());
         string line;

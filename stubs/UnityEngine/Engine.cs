@@ -277,7 +277,6 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float timeScale = 1f;
-        public static float time { get { return (float)Engine.time; } }
     }
 }
 

@@ -20,14 +20,8 @@ namespace UnityEngine
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     public struct Vector3
@@ -60,12 +54,10 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
     }
 
     public struct LayerMask
     {
-        public int value;
     }
 
     public static class Mathf
@@ -110,7 +102,7 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
+        internal float distance;
 
         public static implicit operator bool(RaycastHit2D hit)
         {

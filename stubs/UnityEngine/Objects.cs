@@ -235,7 +235,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Sprite sprite;
     }
 
     /// <summary>A holder: there is no audio device, so Play plays nothing.</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        public Sprite sprite;
         public Sprite overrideSprite;
     }
 
