@@ -16,7 +16,7 @@ namespace UnityEngine
         /// <summary>Builds the named scene's objects; a scene it has nothing for stays empty.</summary>
         public static Action<string> sceneBuilder;
         public static bool quitRequested;
-        public static int frameCount;
+        internal static int frameCount;
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static double time;
