@@ -51,16 +51,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, time, input and loaded preference, as a fresh start does.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) go.destroyed = true;
-            objects = new List<GameObject>();
-            routines.Clear();
-            calls.Clear();
+            Unload("");
             time = 0;
             frameCount = 0;
             Time.timeScale = 1f;
             Time.deltaTime = 0f;
-            activeScene = "";
-            pendingScene = null;
             quitRequested = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Input.location = new LocationService();
@@ -190,13 +185,19 @@ namespace UnityEngine
 
         private static void Load(string scene)
         {
+            Unload(scene);
+            if (sceneBuilder != null) sceneBuilder(scene);
+        }
+
+        /// <summary>The scene's objects go, with their coroutines and pending Invokes.</summary>
+        private static void Unload(string nextScene)
+        {
             pendingScene = null;
             foreach (GameObject go in objects) go.destroyed = true;
             objects = new List<GameObject>();
             routines.Clear();
             calls.Clear();
-            activeScene = scene;
-            if (sceneBuilder != null) sceneBuilder(scene);
+            activeScene = nextScene;
         }
 
         private static void Advance(Routine r)
