@@ -41,6 +41,7 @@ namespace UnityEngine
 
         private static List<Routine> routines = new List<Routine>();
         private static List<Call> calls = new List<Call>();
+        private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
         /// <summary>The objects of the active scene that are active, prefabs left out.</summary>
         public static List<GameObject> Objects
@@ -132,23 +133,38 @@ namespace UnityEngine
         /// </summary>
         public static object Send(MonoBehaviour target, string message, params object[] args)
         {
-            for (Type t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            MethodInfo m = Message(target.GetType(), message, args.Length);
+            if (m == null) return null;
+            try
+            {
+                return m.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                LogException(e.InnerException, m.DeclaringType.Name + "." + message);
+                return null;
+            }
+        }
+
+        /// <summary>The method that a message of that name reaches on the class, looked up once a class.</summary>
+        private static MethodInfo Message(Type type, string message, int argCount)
+        {
+            string key = type.FullName + "." + message + "/" + argCount;
+            MethodInfo found;
+            if (messages.TryGetValue(key, out found)) return found;
+            for (Type t = type; t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name != message || m.GetParameters().Length != args.Length) continue;
-                    try
+                    if (m.Name == message && m.GetParameters().Length == argCount)
                     {
-                        return m.Invoke(target, args);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        LogException(e.InnerException, t.Name + "." + message);
-                        return null;
+                        found = m;
+                        break;
                     }
                 }
             }
-            return null;
+            messages[key] = found;
+            return found;
         }
 
         internal static void Awake(Component c)
