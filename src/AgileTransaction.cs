@@ -326,7 +326,7 @@ public class AgileTransaction : MonoBehaviour
         Advertisingid = GetAdvertisingid();
         Timer = time;
         
-        PanelScript.Gettodb();
+        new Agilelog().Sendlogtodb(appid, androidid, eventType, eventvalues, advertisementid, time);
 
         
         // Pending pairs are cleared only on this database path.

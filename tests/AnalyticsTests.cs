@@ -10,17 +10,22 @@ using static Harness;
 /// <summary>The analytics jobs A1 to A7 against the stand-in log server, then the rules they rest on.</summary>
 public class AnalyticsTests
 {
-    static long StoredRows(string dataPath)
+    static object Stored(string dataPath, string query)
     {
         using (SqliteConnection db = new SqliteConnection("URI=file:" + Path.Combine(dataPath, "demo.db3")))
         {
             db.Open();
-            using (SqliteCommand count = db.CreateCommand())
+            using (SqliteCommand command = db.CreateCommand())
             {
-                count.CommandText = "SELECT COUNT(*) FROM my_users;";
-                return (long)count.ExecuteScalar();
+                command.CommandText = query;
+                return command.ExecuteScalar();
             }
         }
+    }
+
+    static long StoredRows(string dataPath)
+    {
+        return (long)Stored(dataPath, "SELECT COUNT(*) FROM my_users;");
     }
 
     static JObject Value(System.Collections.Generic.Dictionary<string, string> form)
@@ -151,9 +156,16 @@ public class AnalyticsTests
         Run("click AgileTransaction.Tracklog event_transaction", "click client.Clicknormal");
         Assert.Single(Sent("event_transaction"));
 
+        Find<AgileTransaction>().Setdata("amount", "5");
         Run("offline", "click AgileTransaction.Tracklog event_transaction");
         Assert.Equal(1, StoredRows(data));
+        Assert.Equal("event_transaction {\"amount\":\"5\"}", Stored(data, "SELECT eventype || ' ' || eventvalues FROM my_users;"));
         Assert.Single(Sent("event_transaction", 2));
+
+        Boot(data);
+        Run("wait 0.1");
+        Assert.Equal("{\"amount\":\"5\"}", Sent("event_transaction").Single()["event_value"]);
+        Assert.Equal(0, StoredRows(data));
     }
 
     [Fact]
