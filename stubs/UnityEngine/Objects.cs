@@ -61,11 +61,8 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.objects)
             {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                {
-                    if (c is T) return c as T;
-                }
+                T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
+                if (found != null) return found;
             }
             return null;
         }
