@@ -21,14 +21,14 @@ public class GameTests
         PlayerPrefs.SetInt("MoveScore", 9);
         Run("click normal");
         Assert.Equal("GameScene", Scene());
-        Assert.Equal(1, Count(Rows()));
+        Assert.Equal(1, Count(Player.Rows()));
         Assert.Equal("6", Text("highscore"));
         Assert.Equal("9", Text("lastmoves"));
 
         GridManager grid = Find<GridManager>();
         SetBoard(grid, "2 2 2 2", ". . . .", ". . . .", ". . . 4");
         Run("swipe left");
-        string[] rows = Rows();
+        string[] rows = Player.Rows();
         Assert.StartsWith("4 4", rows[0]);
         Assert.StartsWith("4", rows[3]);
         Assert.Equal(4, Count(rows));
@@ -44,7 +44,7 @@ public class GameTests
         Assert.Equal(1f, Named("swipesound").GetComponent<AudioSource>().volume);
 
         Run("reset");
-        Assert.Equal(1, Count(Rows()));
+        Assert.Equal(1, Count(Player.Rows()));
         Assert.Equal("0", Text("score"));
 
         SetBoard(grid, "8 16 8 .", "32 64 32 64", "64 32 64 32", "32 64 32 64");
@@ -69,8 +69,8 @@ public class GameTests
         Gridmanagerrev grid = Find<Gridmanagerrev>();
         SetBoard(grid, "4 4 . .", ". . . .", ". . . .", ". . . .");
         Run("right");
-        Assert.EndsWith(" 8", Rows()[0]);
-        Assert.Equal(2, Count(Rows()));
+        Assert.EndsWith(" 8", Player.Rows()[0]);
+        Assert.Equal(2, Count(Player.Rows()));
         Assert.Equal(8, PlayerPrefs.GetInt("Highscorerev"));
         Assert.Equal(1, PlayerPrefs.GetInt("MoveScorerev"));
         Assert.Contains("the score is8", Log.ToString());
@@ -167,13 +167,13 @@ public class GameTests
         GridManager grid = Find<GridManager>();
         SetBoard(grid, "2 2 4 .", "2 . . .", ". . . .", ". . . .");
         Run("left");
-        Assert.StartsWith("4 4 ", Rows()[0]);
-        Assert.DoesNotContain("8", string.Join(" ", Rows()));
-        Assert.Equal(4, Count(Rows()));
+        Assert.StartsWith("4 4 ", Player.Rows()[0]);
+        Assert.DoesNotContain("8", string.Join(" ", Player.Rows()));
+        Assert.Equal(4, Count(Player.Rows()));
 
         SetBoard(grid, "2 4 . .", "4 . . .", ". . . .", ". . . .");
         Run("left");
-        Assert.Equal(3, Count(Rows()));
+        Assert.Equal(3, Count(Player.Rows()));
         Assert.Equal("2", Text("moves"));
     }
 
@@ -203,6 +203,6 @@ public class GameTests
         SetBoard(Find<GridManager>(), "8 16 8 .", "32 64 32 64", "64 32 64 32", "64 16 32 64");
         Run("right", "wait 0.1");
         Assert.Equal("GameScene", Scene());
-        Assert.Equal(16, Count(Rows()));
+        Assert.Equal(16, Count(Player.Rows()));
     }
 }

@@ -75,13 +75,6 @@ public static class Harness
         return Named(name).GetComponent<UnityEngine.UI.Text>().text;
     }
 
-    /// <summary>The board as rows of values, . for an empty cell, as the player prints it.</summary>
-    public static string[] Rows()
-    {
-        string[,] board = Player.Board();
-        return Enumerable.Range(0, 4).Select(y => string.Join(" ", Enumerable.Range(0, 4).Select(x => board[x, y] ?? "."))).ToArray();
-    }
-
     /// <summary>Lays out the grid manager's board: rows of values, . for an empty cell.</summary>
     public static void SetBoard(MonoBehaviour grid, params string[] rows)
     {

@@ -102,20 +102,21 @@ public static class Player
     public static string Screen()
     {
         StringBuilder screen = new StringBuilder("scene: " + SceneManager.GetActiveScene().name + "\n");
-        string[,] board = Board();
-        if (board != null)
-        {
-            for (int y = 0; y < 4; y++)
-            {
-                screen.AppendLine(string.Join(" ", Enumerable.Range(0, 4).Select(x => board[x, y] ?? ".")));
-            }
-        }
+        foreach (string row in Rows() ?? new string[0]) screen.AppendLine(row);
         foreach (GameObject go in Engine.Objects)
         {
             Text text = go.GetComponent<Text>();
             if (text != null) screen.AppendLine(go.name + ": " + text.text);
         }
         return screen.ToString();
+    }
+
+    /// <summary>The board as rows of values, . for an empty cell; null where there is no board.</summary>
+    public static string[] Rows()
+    {
+        string[,] board = Board();
+        if (board == null) return null;
+        return Enumerable.Range(0, 4).Select(y => string.Join(" ", Enumerable.Range(0, 4).Select(x => board[x, y] ?? "."))).ToArray();
     }
 
     /// <summary>The values of the active tiles by cell, x across and y down; null where there is no board.</summary>
