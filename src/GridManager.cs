@@ -204,7 +204,7 @@ public class GridManager : MonoBehaviour {
             }
         }
         
-        if (FindObjectOfType<Tile>().value > 4096)
+        if (tiles.Exists(go => go.GetComponent<Tile>().value >= maxValue))
         {
             movescountfunction();
             SceneManager.LoadScene("gamewin");

@@ -191,9 +191,9 @@ public class Gridmanagerrev : MonoBehaviour
             }
             
         }
-        // Looks at the one Tile that FindObjectOfType returns. A value above 4096 saves moves and
-        // score and loads the win scene.
-        if(FindObjectOfType<Tile>().value > 4096)
+        // Any tile on the board that has reached maxValue saves moves and score and loads the win
+        // scene.
+        if(tiles.Exists(tile => tile.GetComponent<Tile>().value >= maxValue))
         {
            revmovescountfunction();
             finalScore();

@@ -127,8 +127,8 @@ public class scene : MonoBehaviour {
 
     IEnumerator disablexit()
     {
-        // WaitForSeconds uses scaled time, so while Pause holds timeScale at 0 the reset waits.
-        yield return new WaitForSeconds(0.3f);
+        // Real time, so the reset also comes while Pause holds timeScale at 0.
+        yield return new WaitForSecondsRealtime(0.3f);
         count = 0;
     }
 

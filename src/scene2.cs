@@ -41,7 +41,7 @@ public class scene2 : MonoBehaviour {
 
     IEnumerator disablexit()
     {
-        yield return new WaitForSeconds(0.3f);
+        yield return new WaitForSecondsRealtime(0.3f);
         count = 0;
     }
 

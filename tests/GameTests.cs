@@ -54,8 +54,8 @@ public class GameTests
 
         Boot();
         Run("click normal");
-        SetBoard(Find<GridManager>(), ". . . .", ". 8192 . .", ". . . .", ". . . .");
-        Run("wait 0.1");
+        SetBoard(Find<GridManager>(), ". . . .", "2 2048 2048 .", ". . . .", ". . . .");
+        Run("right");
         Assert.Equal("gamewin", Scene());
     }
 
@@ -86,6 +86,13 @@ public class GameTests
         Assert.Equal("gameLooserev", Scene());
         Assert.Equal(8, PlayerPrefs.GetInt("CurrentScorerev"));
         Assert.Equal("8", score.text);
+
+        Boot();
+        Run("click rev");
+        SetBoard(Find<Gridmanagerrev>(), ". . . .", "2 2048 2048 .", ". . . .", ". . . .");
+        Run("right");
+        Assert.Equal("gamewinrev", Scene());
+        Assert.Equal(4096, PlayerPrefs.GetInt("CurrentScorerev"));
     }
 
     [Fact]

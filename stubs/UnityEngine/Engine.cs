@@ -20,6 +20,8 @@ namespace UnityEngine
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static double time;
+        /// <summary>Unscaled seconds since the start, which Time.timeScale does not stop.</summary>
+        internal static double realtime;
         internal static string activeScene = "";
         internal static string pendingScene;
 
@@ -29,6 +31,7 @@ namespace UnityEngine
             public IEnumerator body;
             public int frame;
             public double until;
+            public double untilReal;
             public AsyncOperation operation;
         }
 
@@ -54,6 +57,7 @@ namespace UnityEngine
         {
             Unload("");
             time = 0;
+            realtime = 0;
             frameCount = 0;
             Time.timeScale = 1f;
             Time.deltaTime = 0f;
@@ -76,6 +80,7 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = frameTime * Time.timeScale;
             time += Time.deltaTime;
+            realtime += frameTime;
             List<MonoBehaviour> live = Behaviours();
             foreach (MonoBehaviour mb in live)
             {
@@ -100,7 +105,7 @@ namespace UnityEngine
                 if (!r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
                 // A web request started in an earlier frame has answered by this one: the frame
                 // lasts until it has, as on a fast network.
-                if (frameCount > r.frame && time + 1e-6 >= r.until && (r.operation == null || r.operation.Wait())) Advance(r);
+                if (frameCount > r.frame && time + 1e-6 >= r.until && realtime + 1e-6 >= r.untilReal && (r.operation == null || r.operation.Wait())) Advance(r);
             }
             foreach (Call c in calls.ToArray())
             {
@@ -234,9 +239,12 @@ namespace UnityEngine
             }
             r.frame = frameCount;
             r.until = 0;
+            r.untilReal = 0;
             r.operation = r.body.Current as AsyncOperation;
             WaitForSeconds wait = r.body.Current as WaitForSeconds;
             if (wait != null) r.until = time + wait.seconds;
+            WaitForSecondsRealtime real = r.body.Current as WaitForSecondsRealtime;
+            if (real != null) r.untilReal = realtime + real.seconds;
         }
 
         private static bool Runs(MonoBehaviour mb)
@@ -269,6 +277,17 @@ namespace UnityEngine
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    /// <summary>Waits unscaled seconds, so it ends while Time.timeScale is 0.</summary>
+    public class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+
+        public WaitForSecondsRealtime(float seconds)
         {
             this.seconds = seconds;
         }
