@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 using TELDALOR.DB;
 using UnityEngine.SceneManagement;
@@ -18,7 +20,7 @@ public class AgileTransaction : MonoBehaviour
 	protected string onlyosname;
 	/// <summary>
 	/// Collects key/value pairs for the next event. GetLogEvent turns them into a string, and
-	/// ClearLogEvent replaces the object after a database write.
+	/// ClearLogEvent replaces the object once the event is sent or written to the database.
 	/// </summary>
 	public JSONObject jsonobj = new JSONObject();
 
@@ -147,8 +149,8 @@ public class AgileTransaction : MonoBehaviour
 		// are kept.
 		if (Input.location.isEnabledByUser)
 		{
-			lattitude = Input.location.lastData.latitude.ToString();
-			longitude = Input.location.lastData.longitude.ToString();
+			lattitude = Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture);
+			longitude = Input.location.lastData.longitude.ToString(CultureInfo.InvariantCulture);
 
 		}
 	}
@@ -157,35 +159,35 @@ public class AgileTransaction : MonoBehaviour
 	public  string getosname()
 	{
 		osname = SystemInfo.operatingSystem;
-		// Keeps only the text before the first '/'. If the OS string has no '/', IndexOf returns
-		// -1 and Remove throws.
-		onlyosname = osname.Remove(osname.IndexOf("/"));
+		// Keeps only the text before the first '/', or all of it when there is none.
+		int slash = osname.IndexOf("/");
+		onlyosname = slash >= 0 ? osname.Remove(slash) : osname;
 
-		// Checks run in this order, so the first listed digit found anywhere in the prefix decides
-		// the name.
-		if (onlyosname.Contains("5"))
+		// The major version in the prefix decides the name, for example 8 in "Android OS 8.1.0 ".
+		string version = Regex.Match(onlyosname, "[0-9]+").Value;
+		if (version == "5")
 		{
 			onlyosname = "Lollipop";
 		}
-		else if (onlyosname.Contains("6"))
+		else if (version == "6")
 		{
 			onlyosname = "Marshmallow";
 		}
-		else if (onlyosname.Contains("7"))
+		else if (version == "7")
 		{
 			onlyosname = "Nougat";
 		}
-		else if (onlyosname.Contains("8"))
+		else if (version == "8")
 		{
 			onlyosname = "Oreo";
 		}
-		else if (onlyosname.Contains("9"))
+		else if (version == "9")
 		{
 			onlyosname = "Pie";
 		}
 		else
 		{
-			// Any prefix with none of these digits yields a single space.
+			// A version without a name here, such as 10, yields a single space.
 			onlyosname = " ";
 		}
 		return onlyosname;
@@ -214,11 +216,13 @@ public class AgileTransaction : MonoBehaviour
 	}
 
 
+	// Kept between calls: the callback may run after GetAdvertisingid has returned, so a call
+	// returns the id that an earlier request got.
+	static string[] adsid = new string[1];
+
 	// Get Device Advertising ID
 	public string GetAdvertisingid()
 	{
-        // A one-element array lets the callback lambda write a value that the method returns.
-        string[] adsid = new string[1];
 
         Application.RequestAdvertisingIdentifierAsync(
         (string advertisingId, bool trackingEnabled, string error) =>
@@ -260,7 +264,8 @@ public class AgileTransaction : MonoBehaviour
 		devicename = SystemInfo.deviceName;
 		devicemodel = SystemInfo.deviceModel;
 		osversion = SystemInfo.operatingSystem;
-		onlyosversion = osversion.Remove(osversion.IndexOf("/"));
+		int slash = osversion.IndexOf("/");
+		onlyosversion = slash >= 0 ? osversion.Remove(slash) : osversion;
 		datetime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		osname = getosname();
 		Applicationversion = Application.version;
@@ -309,6 +314,7 @@ public class AgileTransaction : MonoBehaviour
 		Timer = time;
 
         Agileconfigtransaction.transacCallinconfig();
+        ClearLogEvent();
     }
 
     /// <summary>
@@ -329,7 +335,7 @@ public class AgileTransaction : MonoBehaviour
         new Agilelog().Sendlogtodb(appid, androidid, eventType, eventvalues, advertisementid, time);
 
         
-        // Pending pairs are cleared only on this database path.
+        // Pending pairs go with this event only, as on the server path.
         ClearLogEvent();
 
     }

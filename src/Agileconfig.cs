@@ -65,8 +65,9 @@ public class Agileconfig : Agilelog
     /// marks a position that is not yet known.
     /// </summary>
     protected static String currentlongtitude = "false";
-    protected static String currentlattitude;
+    protected static String currentlattitude = "false";
     public Text t1;
+    bool lookupdone;
 
     void Awake()
     {
@@ -109,9 +110,10 @@ public class Agileconfig : Agilelog
         }
 
         // If the service didn't initialize in time this cancels location service use.
-        if (maxWait < 1)
+        if (maxWait < 1 && Input.location.status == LocationServiceStatus.Initializing)
         {
             print("Timed out");
+            Input.location.Stop();
             yield break;
         }
 
@@ -119,14 +121,14 @@ public class Agileconfig : Agilelog
         if (Input.location.status == LocationServiceStatus.Failed)
         {
             print("Unable to determine device location");
+            Input.location.Stop();
             yield break;
         }
         else
         {
-            // float.ToString uses the current culture, so some locales send a comma as the decimal
-            // separator.
-            currentlattitude = Input.location.lastData.latitude.ToString();
-            currentlongtitude = Input.location.lastData.longitude.ToString();
+            // A point as the decimal separator, whatever the device's locale.
+            currentlattitude = Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture);
+            currentlongtitude = Input.location.lastData.longitude.ToString(CultureInfo.InvariantCulture);
             // Stops the location service if there is no need to query location updates continuously.
             Input.location.Stop();
         }
@@ -170,14 +172,16 @@ public class Agileconfig : Agilelog
 
 
         }
+        www.Dispose();
+        lookupdone = true;
     }
     /// <summary>
     /// Callinconfig is used for initiating the Rest API Call
     /// </summary>
     public static void Callinconfig()
     {
-        // Each event makes a new GameObject that is never destroyed, so one object stays behind
-        // for every event sent.
+        // Each event makes a new GameObject, which goes once its upload and its location lookup
+        // are done.
         new GameObject().AddComponent<Agileconfig>().Datagetter();
     }
 
@@ -299,5 +303,11 @@ public class Agileconfig : Agilelog
                 Debug.Log("Form upload complete!");
             }
         }
+        // The location lookup that Awake started still fills PlayerPrefs for later events.
+        while (!lookupdone)
+        {
+            yield return null;
+        }
+        Destroy(gameObject);
     }
 }

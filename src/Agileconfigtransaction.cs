@@ -2,6 +2,7 @@ using System.Data.Common;
 using UnityEngine;
 using SimpleJSON;
 using System;
+using System.Globalization;
 using System.Text;
 using System.Collections;
 using Object = System.Object;
@@ -57,13 +58,14 @@ public class Agileconfigtransaction : AgileTransaction
     /// position.
     /// </summary>
     protected static String currentlongtitude = "false";
-    protected static String currentlattitude;
+    protected static String currentlattitude = "false";
     public String longitude1;
     public String lattitude1;
     public String datetime1;
     public String timezone1;
     public String dbtimezone;
     public Text t1;
+    bool lookupdone;
     void Awake()
     {
 
@@ -103,9 +105,10 @@ public class Agileconfigtransaction : AgileTransaction
         }
 
         // If the service didn't initialize in time this cancels location service use.
-        if (maxWait < 1)
+        if (maxWait < 1 && Input.location.status == LocationServiceStatus.Initializing)
         {
             print("Timed out");
+            Input.location.Stop();
             yield break;
         }
 
@@ -113,13 +116,14 @@ public class Agileconfigtransaction : AgileTransaction
         if (Input.location.status == LocationServiceStatus.Failed)
         {
             print("Unable to determine device location");
+            Input.location.Stop();
             yield break;
         }
         else
         {
-            // The current culture decides the decimal separator in these strings.
-            currentlattitude = Input.location.lastData.latitude.ToString();
-            currentlongtitude = Input.location.lastData.longitude.ToString();
+            // A point as the decimal separator, whatever the device's locale.
+            currentlattitude = Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture);
+            currentlongtitude = Input.location.lastData.longitude.ToString(CultureInfo.InvariantCulture);
             // Stops the location service if there is no need to query location updates continuously.
             Input.location.Stop();
         }
@@ -162,13 +166,15 @@ public class Agileconfigtransaction : AgileTransaction
             PlayerPrefs.SetString("postalcode", postalcode);
             PlayerPrefs.SetString("countryCode", Countrycode);
         }
+        www.Dispose();
+        lookupdone = true;
     }
     /// <summary>
     /// transacCallinconfig is used for initiating the Rest API Call
     /// </summary>
     public static void transacCallinconfig()
     {
-        // Every call leaves one GameObject behind.
+        // The object goes once its upload and its location lookup are done.
         new GameObject().AddComponent<Agileconfigtransaction>().Datagetter();
     }
 
@@ -287,5 +293,11 @@ public class Agileconfigtransaction : AgileTransaction
                 Debug.Log("Form upload complete!");
             }
         }
+        // The location lookup that Awake started still fills PlayerPrefs for later events.
+        while (!lookupdone)
+        {
+            yield return null;
+        }
+        Destroy(gameObject);
     }
 }

@@ -8,6 +8,8 @@ using TELDALOR.DB;
 using Mono.Data.Sqlite;
 using Object = System.Object;
 using System.Data.Common;
+using System.Globalization;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Agilelog is the base class,used for getting the values from the agile json,
@@ -56,21 +58,23 @@ public class Agilelog : MonoBehaviour
     protected static string Advertisingid;
     protected static string Timer;
     protected static string packagename;
-    protected static string Applicationversion;
+    // The statics set to "" start empty, not null: a stored row synced at start goes out before
+    // Validatelog or Star has filled them, and a null form field throws.
+    protected static string Applicationversion = "";
     protected static string gettime;
     protected static string timesnow;
     protected static string internetconnection;
-    protected static string applanguage;
-    protected static string devicename;
-    protected static string devicemodel;
-    protected static string osname;
-    protected static string onlyosversion;
+    protected static string applanguage = "";
+    protected static string devicename = "";
+    protected static string devicemodel = "";
+    protected static string osname = "";
+    protected static string onlyosversion = "";
     protected static string osversion;
     protected static string platform;
-    protected static String datetime;
+    protected static String datetime = "";
     protected static String longitude = "";
-    protected static String lattitude;
-    protected static String timezone;
+    protected static String lattitude = "";
+    protected static String timezone = "";
     protected String trackuninstall;
     String path;
     /// <summary>
@@ -177,9 +181,10 @@ public class Agilelog : MonoBehaviour
         }
 
         // If the service didn't initialize in time this cancels location service use.
-        if (maxWait < 1)
+        if (maxWait < 1 && Input.location.status == LocationServiceStatus.Initializing)
         {
             print("Timed out");
+            Input.location.Stop();
             yield break;
         }
 
@@ -187,12 +192,13 @@ public class Agilelog : MonoBehaviour
         if (Input.location.status == LocationServiceStatus.Failed)
         {
             print("Unable to determine device location");
+            Input.location.Stop();
             yield break;
         }
         else
         {
-            lattitude = Input.location.lastData.latitude.ToString();
-            longitude = Input.location.lastData.longitude.ToString();
+            lattitude = Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture);
+            longitude = Input.location.lastData.longitude.ToString(CultureInfo.InvariantCulture);
             // Stops the location service if there is no need to query location updates continuously.
             Input.location.Stop();
 
@@ -258,7 +264,7 @@ public class Agilelog : MonoBehaviour
     /// <param name="pause"></param>
     void OnApplicationPause(bool pause)
     {
-        // Always returns 1, see Transactioncount.
+        // Counts this call on top of the count stored for this run, see Transactioncount.
         int totalcount = Transactioncount();
         if (pause)
         {
@@ -312,26 +318,26 @@ public class Agilelog : MonoBehaviour
         osname = SystemInfo.operatingSystem.ToString();
         int slash = osname.IndexOf("/");
         onlyosname = slash >= 0 ? osname.Remove(slash) : osname;
-        // Matches any digit in the whole OS string, so for example "Android OS 10 / API-29"
-        // contains no 5 to 9 before the slash... and gives " "; checks run in order 5 to 9 and the
-        // first match wins.
-        if (onlyosname.Contains("5"))
+        // The major version before the slash decides, for example 8 in "Android OS 8.1.0 / API-27";
+        // a version without a name here, such as 10, gives " ".
+        string version = Regex.Match(onlyosname, "[0-9]+").Value;
+        if (version == "5")
         {
             onlyosname = "Lollipop";
         }
-        else if (onlyosname.Contains("6"))
+        else if (version == "6")
         {
             onlyosname = "Marshmallow";
         }
-        else if (onlyosname.Contains("7"))
+        else if (version == "7")
         {
             onlyosname = "Nougat";
         }
-        else if (onlyosname.Contains("8"))
+        else if (version == "8")
         {
             onlyosname = "Oreo";
         }
-        else if (onlyosname.Contains("9"))
+        else if (version == "9")
         {
             onlyosname = "Pie";
         }
@@ -360,14 +366,17 @@ public class Agilelog : MonoBehaviour
     }
 
     /// <summary>
+    /// Kept between calls: the callback may run after GetAdvertisingid has returned, so a call
+    /// returns the id that an earlier request got, and the very first call can give null.
+    /// </summary>
+    static String[] advertisingIDString = new string[1];
+
+    /// <summary>
     ///  GetAdvertisingid is used for getting the device advertising is
     ///  the id is then return.
     /// </summary>
     public string GetAdvertisingid()
     {
-        // The callback may run after the return, so the first call can give null; the array lets
-        // the lambda store the id.
-        String[] advertisingIDString = new string[1]; ; 
         Application.RequestAdvertisingIdentifierAsync(
             (string advertisingId, bool trackingEnabled, string error) => {
                 Debug.Log("advertisingId " + advertisingId + " " + trackingEnabled + " " + error);
@@ -407,8 +416,8 @@ public class Agilelog : MonoBehaviour
         // Seconds since Start, measured by wall clock.
         int timespend = (int)(last - start).TotalSeconds;
         Setdata(AgEventParameter.AGILE_PARAMS_DURATION, timespend.ToString());
-        // Passes the field, which is never assigned, so this is 0.
-        int totalcount = Finaltransactioncount(finaltransactioncount);
+        // The count that Transactioncount has stored for this run.
+        int totalcount = Finaltransactioncount(PlayerPrefs.GetInt("finaltransactioncount", 0));
         if (countpause > 0)
         {
             // finalcount stays 0 until the app has been paused at least once.
@@ -650,8 +659,8 @@ public class Agilelog : MonoBehaviour
     /// </summary>
     public static int Transactioncount()
     {
-        // A local starting at 0, so this always stores and returns 1.
-        int transactioncount = 0;
+        // Goes on from the count stored for this run, which OnApplicationQuit clears.
+        int transactioncount = PlayerPrefs.GetInt("finaltransactioncount", 0);
         transactioncount++;
         Finaltransactioncount(transactioncount);
 

@@ -57,7 +57,8 @@ public class PanelScript : Agilelog
 	}
 	/// <summary>
 	/// Start runs only before a component's first frame, not on AddComponent, so SaveData opens the
-	/// connection itself.
+	/// connection itself; the object goes with its connection once the row is saved, so it never
+	/// reaches a frame.
 	/// </summary>
 	public static void Gettodb()
 	{
@@ -65,6 +66,8 @@ public class PanelScript : Agilelog
 		GameObject gameObj = new GameObject();
 		PanelScript panel = gameObj.AddComponent<PanelScript>();
 		panel.SaveData();
+		panel.dbCon.Close();
+		Destroy(gameObj);
 	}
 
 
@@ -106,7 +109,10 @@ public class PanelScript : Agilelog
 	{
 		GameObject gameObj = new GameObject();
 		PanelScript panel = gameObj.AddComponent<PanelScript>();
+		panel.Start();
 		panel.GetData();
+		panel.dbCon.Close();
+		Destroy(gameObj);
 	}
 
 
@@ -153,7 +159,11 @@ public class PanelScript : Agilelog
 
 					time = reader.GetString(6);
 					counter += increment;
-					output.text = output.text + reader.GetInt32(0) + "|" + reader.GetString(1) + "|" + reader.GetString(2) + " " + reader.GetString(3) + " " + reader.GetString(4) + " " + reader.GetString(5) + " " + reader.GetString(6) + "\n";
+					// A panel made by Readfile has no output Text.
+					if (output != null)
+					{
+						output.text = output.text + reader.GetInt32(0) + "|" + reader.GetString(1) + "|" + reader.GetString(2) + " " + reader.GetString(3) + " " + reader.GetString(4) + " " + reader.GetString(5) + " " + reader.GetString(6) + "\n";
+					}
 
 					int identity = reader.GetInt32(0);
 
@@ -187,7 +197,10 @@ public class PanelScript : Agilelog
 
 		using (SqliteCommand clearstatus = dbCon.CreateCommand())
 		{
-			output.text = "clear";
+			if (output != null)
+			{
+				output.text = "clear";
+			}
 			clearstatus.CommandText = query;
 
 			clearstatus.Parameters.AddWithValue("@id", id);

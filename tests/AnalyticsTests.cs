@@ -47,6 +47,12 @@ public class AnalyticsTests
         Run("wait 3.1");
         Assert.Single(Sent("event_app_start"));
         Assert.Empty(Sent("event_install", 0));
+
+        // In a run of its own, the first uploads of both trackers come before any location is known.
+        string fresh = Boot();
+        Fresh(fresh, "click AgileTransaction.Tracklog event_transaction", "wait 3.1");
+        Assert.Equal("false", Sent("event_install").Single()["cur_latitude"]);
+        Assert.Equal("false", Sent("event_transaction").Single()["cur_latitude"]);
     }
 
     [Fact]
@@ -55,6 +61,7 @@ public class AnalyticsTests
         Boot();
         Run("wait 3.1", "click client.Clicknormal");
         var form = Sent("event_click").Single();
+        Assert.Null(Find<Agileconfig>());
         Assert.Equal(31, form.Count);
         Assert.Equal("game4096", form["app_id"]);
         Assert.Equal("{\"param_game_start\":\"2-4096\"}", form["event_value"]);
@@ -79,6 +86,7 @@ public class AnalyticsTests
         Run("offline", "click Agilelog.Sharedonfacebook", "click Agilelog.Ratingonplaystore");
         Assert.Equal(2, StoredRows(data));
         Assert.Empty(Sent("event_shared", 0));
+        Assert.Single(Engine.Objects, go => go.GetComponent<PanelScript>() != null);
 
         Run("online");
         var shared = Sent("event_shared").Single();
@@ -93,6 +101,18 @@ public class AnalyticsTests
 
         Run("click client.Clicknormal");
         Assert.Equal("", Sent("event_click").Single()["db_longitude"]);
+
+        Run("offline", "click Agilelog.Ratingonplaystore");
+        PanelScript.Readfile();
+        Assert.Equal(2, Sent("event_rating", 2).Count);
+        Assert.Equal(0, StoredRows(data));
+
+        // Stored in one run, sent at the first frame of the next, before that run has logged anything.
+        string restarted = Boot();
+        Fresh(restarted, "offline", "click Agilelog.Sharedonfacebook");
+        Fresh(restarted, "wait 0.1");
+        Assert.Equal("{\"Shared on\":\"Facebook\"}", Sent("event_shared").Single()["event_value"]);
+        Assert.Equal(0, StoredRows(restarted));
     }
 
     [Fact]
@@ -104,9 +124,12 @@ public class AnalyticsTests
             (string)v["param_screen_duration"] == "1" && (string)v["param_events_count"] == "1" && (string)v["param_transaction_count"] == "1");
         Run("resume");
         Assert.NotEmpty(Sent("event_screen_on"));
+        int transactions = PlayerPrefs.GetInt("finaltransactioncount");
+        Assert.True(transactions > 1);
 
         Assert.False(Player.Execute("click closegame"));
         JObject session = Value(Sent("event_session").Single());
+        Assert.Equal(transactions.ToString(), (string)session["param_transaction_count"]);
         Assert.Equal("1", (string)session["param_screen_instance_count"]);
         Assert.Equal("1", (string)session["param_events_count"]);
         Assert.NotNull(session["param_duration"]);
@@ -153,14 +176,16 @@ public class AnalyticsTests
     public void TransactionsPostOnlineAndAreStoredOffline()
     {
         string data = Boot();
-        Run("click AgileTransaction.Tracklog event_transaction", "click client.Clicknormal");
-        Assert.Single(Sent("event_transaction"));
+        Find<AgileTransaction>().Setdata("amount", "3");
+        Run("click AgileTransaction.Tracklog event_transaction", "click AgileTransaction.Tracklog event_transaction", "click client.Clicknormal");
+        Assert.Equal(new[] { "{\"amount\":\"3\"}", "{}" }, Sent("event_transaction", 2).Select(f => f["event_value"]));
+        Assert.Null(Find<Agileconfigtransaction>());
 
         Find<AgileTransaction>().Setdata("amount", "5");
         Run("offline", "click AgileTransaction.Tracklog event_transaction");
         Assert.Equal(1, StoredRows(data));
         Assert.Equal("event_transaction {\"amount\":\"5\"}", Stored(data, "SELECT eventype || ' ' || eventvalues FROM my_users;"));
-        Assert.Single(Sent("event_transaction", 2));
+        Assert.Equal(2, Sent("event_transaction", 3).Count);
 
         Boot(data);
         Run("wait 0.1");
@@ -192,10 +217,11 @@ public class AnalyticsTests
     }
 
     [Fact]
-    public void OsNameComesFromTheFirstOfTheDigitsFiveToNineBeforeTheSlash()
+    public void OsNameComesFromTheMajorVersionBeforeTheSlash()
     {
         Boot();
         Agilelog agl = Find<Agilelog>();
+        AgileTransaction transaction = Find<AgileTransaction>();
         string[][] cases =
         {
             new[] { "Android OS 5.1.1 / API-22 (LMY48B)", "Lollipop" },
@@ -204,12 +230,17 @@ public class AnalyticsTests
             new[] { "Android OS 8.1.0 / API-27 (OPM1.171019.011)", "Oreo" },
             new[] { "Android OS 9 / API-28 (PPR1.180610.011)", "Pie" },
             new[] { "Android OS 10 / API-29 (QP1A.190711.020)", " " },
+            new[] { "Android OS 15 / API-35 (AP3A.240905.015)", " " },
+            new[] { "Android OS 16 / API-36 (BP2A.250605.031)", " " },
             new[] { "iOS 12.1", " " },
         };
         foreach (string[] c in cases)
         {
             Environment.SetEnvironmentVariable("UNITY_OPERATING_SYSTEM", c[0]);
             Assert.Equal(c[1], agl.getosname());
+            Assert.Equal(c[1], transaction.getosname());
         }
+        transaction.Tracklog("event_transaction");
+        Assert.Equal("iOS 12.1", Sent("event_transaction").Single()["os_version"]);
     }
 }

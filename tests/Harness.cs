@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -41,6 +42,30 @@ public static class Harness
         Console.SetError(Log);
         Player.Boot();
         return dataPath;
+    }
+
+    /// <summary>
+    /// The player as a program of its own on that install, so a start is a fresh one down to the
+    /// code's statics: it reads the commands, then quits. Boot first, for the server.
+    /// </summary>
+    public static void Fresh(string dataPath, params string[] commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe"))
+        {
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        start.EnvironmentVariables["UNITY_PERSISTENT_DATA_PATH"] = dataPath;
+        using (Process player = Process.Start(start))
+        {
+            player.StandardInput.Write(string.Join("\n", commands) + "\n");
+            player.StandardInput.Close();
+            player.StandardError.ReadToEndAsync();
+            player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+        }
     }
 
     public static void Run(params string[] commands)

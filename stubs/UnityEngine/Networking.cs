@@ -15,10 +15,12 @@ namespace UnityEngine
     {
         private readonly StringBuilder body = new StringBuilder();
 
+        /// <summary>A null value throws, as Unity's does when it encodes the value.</summary>
         public void AddField(string fieldName, string value)
         {
+            if (value == null) throw new ArgumentNullException("s");
             if (body.Length > 0) body.Append('&');
-            body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
+            body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value));
         }
 
         internal byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }

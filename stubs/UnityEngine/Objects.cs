@@ -56,6 +56,15 @@ namespace UnityEngine
             return clone as T;
         }
 
+        /// <summary>Takes a GameObject out of the scene, with its coroutines and pending Invokes.</summary>
+        public static void Destroy(Object obj)
+        {
+            GameObject go = (GameObject)obj;
+            go.destroyed = true;
+            Engine.objects.Remove(go);
+            Engine.StopRoutines(go);
+        }
+
         /// <summary>The first component of type T on an active object of the scene.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
