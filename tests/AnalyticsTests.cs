@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static Harness;
 
-/// <summary>The analytics jobs A1 to A7 against the stand-in log server, then the rules they rest on.</summary>
+/// <summary>The analytics, from start-up to transactions, against the stand-in log server, then the rules they rest on.</summary>
 public class AnalyticsTests
 {
     static object Stored(string dataPath, string query)

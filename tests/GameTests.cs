@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Harness;
 
-/// <summary>The game's jobs G1 to G5 through the scenes as the player builds them, then their rules.</summary>
+/// <summary>The game, its menus and its clock through the scenes as the player builds them, then their rules.</summary>
 public class GameTests
 {
     static string Scene()
