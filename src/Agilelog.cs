@@ -113,7 +113,7 @@ public class Agilelog : MonoBehaviour
     void Awake()
     {
         Input.location.Start();
-        packagename = Application.identifier.ToString();
+        packagename = Application.identifier;
         // Needs Resources/agile-sdk-config.json with an app.id; if it is missing, textData is null
         // and Awake throws.
         TextAsset textData = Resources.Load("agile-sdk-config") as TextAsset;
@@ -315,7 +315,7 @@ public class Agilelog : MonoBehaviour
     /// <returns></returns>
     public string getosname()
     {
-        osname = SystemInfo.operatingSystem.ToString();
+        osname = SystemInfo.operatingSystem;
         int slash = osname.IndexOf("/");
         onlyosname = slash >= 0 ? osname.Remove(slash) : osname;
         // The major version before the slash decides, for example 8 in "Android OS 8.1.0 / API-27";
@@ -468,15 +468,15 @@ public class Agilelog : MonoBehaviour
         String argument = "0";
         GetAdvertisingid();
         applanguage = Application.systemLanguage.ToString();
-        devicename = SystemInfo.deviceName.ToString();
-        devicemodel = SystemInfo.deviceModel.ToString();
-        osversion = SystemInfo.operatingSystem.ToString();
+        devicename = SystemInfo.deviceName;
+        devicemodel = SystemInfo.deviceModel;
+        osversion = SystemInfo.operatingSystem;
         int slash = osversion.IndexOf("/");
         onlyosversion = slash >= 0 ? osversion.Remove(slash) : osversion;
         datetime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
         osname = getosname();
-        Applicationversion = Application.version.ToString();
+        Applicationversion = Application.version;
         timezone = TimeZone.CurrentTimeZone.StandardName;
         // Only logs a warning; invalid event types are still sent.
         Argumentvalidation(eventType);
