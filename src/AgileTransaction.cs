@@ -82,8 +82,8 @@ public class AgileTransaction : MonoBehaviour
 		JsonDataString = jsonTextFile.ToString();
 
         // Expected shape: an "app" object holding an "id" field.
-        var responseData = SimpleJSON.JSON.Parse(JsonDataString);
-        var appdata = responseData["app"];
+        var jsonFile = SimpleJSON.JSON.Parse(JsonDataString);
+        var appdata = jsonFile["app"];
         appidfromjson = appdata["id"].Value;
 
 
@@ -256,7 +256,7 @@ public class AgileTransaction : MonoBehaviour
 	public void Validatelog(string appid,string eventType )
 	{
        string androidid = SystemInfo.deviceUniqueIdentifier;
-        string timer = "0";
+        string timestampdiff = "0";
         string advertisementid = GetAdvertisingid();
 
 
@@ -278,7 +278,7 @@ public class AgileTransaction : MonoBehaviour
 		
 		if (eventType != null && androidid != null)
 		{
-            Sendlog(appidfromjson,androidid, eventType, GetLogEvent(), GetAdvertisingid(), timer);
+            Sendlog(appidfromjson,androidid, eventType, GetLogEvent(), GetAdvertisingid(), timestampdiff);
         }
 
 	}
@@ -347,11 +347,11 @@ public class AgileTransaction : MonoBehaviour
     /// </summary>
     public static void sync(string appid, string androidid, string eventType, string values, string advertisementid, string time)
     {
-        Agilelog obj = new Agilelog();
+        Agilelog agl = new Agilelog();
 
         
         
-        obj.Sendlogtoserver(appid, androidid, eventType, values, advertisementid, time);
+        agl.Sendlogtoserver(appid, androidid, eventType, values, advertisementid, time);
         // Set after the send call returns; nothing here resets it.
         fromdb = true;
     }

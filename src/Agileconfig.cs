@@ -147,17 +147,17 @@ public class Agileconfig : Agilelog
         else
         {
             JSONdatastring = www.downloadHandler.text;
-            var jsonFile = JSON.Parse(JSONdatastring);
+            var responseData = JSON.Parse(JSONdatastring);
 
-            City = jsonFile["city"].Value;
-
-
-            Countryname = jsonFile["country"].Value;
-            Statename = jsonFile["regionName"].Value;
+            City = responseData["city"].Value;
 
 
-            postalcode = jsonFile["zip"].Value;
-            Countrycode = jsonFile["countryCode"].Value;
+            Countryname = responseData["country"].Value;
+            Statename = responseData["regionName"].Value;
+
+
+            postalcode = responseData["zip"].Value;
+            Countrycode = responseData["countryCode"].Value;
 
 
             // Results are cached in PlayerPrefs because Upload reads them from there, not from

@@ -144,16 +144,16 @@ public class Agileconfigtransaction : AgileTransaction
             // Show results as text
             Debug.Log(www.downloadHandler.text);
             JSONdatastring = www.downloadHandler.text;
-            var jsonFile = JSON.Parse(JSONdatastring);
+            var responseData = JSON.Parse(JSONdatastring);
 
-            City = jsonFile["city"].Value;
+            City = responseData["city"].Value;
 
-            Countryname = jsonFile["country"].Value;
-            Statename = jsonFile["regionName"].Value;
+            Countryname = responseData["country"].Value;
+            Statename = responseData["regionName"].Value;
 
 
-            postalcode = jsonFile["zip"].Value;
-            Countrycode = jsonFile["countryCode"].Value;
+            postalcode = responseData["zip"].Value;
+            Countrycode = responseData["countryCode"].Value;
 
 
 

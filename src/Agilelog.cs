@@ -119,10 +119,10 @@ public class Agilelog : MonoBehaviour
         TextAsset textData = Resources.Load("agile-sdk-config") as TextAsset;
         JsonDataString = textData.ToString();
         JSONNode jsonFile = JSON.Parse(JsonDataString);
-        JSONNode js = jsonFile["app"];
-        appidfromjson = js["id"].Value;
+        JSONNode appdata = jsonFile["app"];
+        appidfromjson = appdata["id"].Value;
      
-        trackuninstall = js["trace_app_uninstall"].Value;
+        trackuninstall = appdata["trace_app_uninstall"].Value;
         // Equals throws if the value is null; SimpleJSON returns an empty string for a missing
         // key, which simply turns tracking off.
         if (trackuninstall.Equals("1"))
@@ -465,7 +465,7 @@ public class Agilelog : MonoBehaviour
     {
         String androidid = SystemInfo.deviceUniqueIdentifier;
         // Sent as timestamp_diff; always "0" here.
-        String argument = "0";
+        String timestampdiff = "0";
         GetAdvertisingid();
         applanguage = Application.systemLanguage.ToString();
         devicename = SystemInfo.deviceName;
@@ -485,7 +485,7 @@ public class Agilelog : MonoBehaviour
         {
             // GetLogEvent reads jsonobj here, and both send paths clear it afterwards, so
             // parameters set by Setdata belong to exactly one event.
-            Sendlog(appidfromjson, androidid, eventType, GetLogEvent(), GetAdvertisingid(), argument);
+            Sendlog(appidfromjson, androidid, eventType, GetLogEvent(), GetAdvertisingid(), timestampdiff);
         }
 
 
