@@ -121,24 +121,24 @@ public class PanelScript : Agilelog
 
 		string query = "SELECT * FROM my_users;";
 
-		string query2 = "SELECT COUNT(id) FROM my_users;";
+		string countQuery = "SELECT COUNT(id) FROM my_users;";
 
-		using (SqliteCommand lastindex = dbCon.CreateCommand())
+		using (SqliteCommand countCommand = dbCon.CreateCommand())
 		{
-			lastindex.CommandText = @query2;
+			countCommand.CommandText = countQuery;
 
-			using (SqliteDataReader reader2 = lastindex.ExecuteReader())
+			using (SqliteDataReader countReader = countCommand.ExecuteReader())
 			{
-				while (reader2.Read())
+				while (countReader.Read())
 				{
-					finalsize = reader2.GetInt32(0);
+					finalsize = countReader.GetInt32(0);
 				}
 			}
 		}
 
 		using (SqliteCommand cmd = dbCon.CreateCommand())
 		{
-			cmd.CommandText = @query;
+			cmd.CommandText = query;
 
 			using (SqliteDataReader reader = cmd.ExecuteReader())
 			{
@@ -195,17 +195,17 @@ public class PanelScript : Agilelog
 
 		string query = "DELETE FROM my_users where id=@id";
 
-		using (SqliteCommand clearstatus = dbCon.CreateCommand())
+		using (SqliteCommand deleteCommand = dbCon.CreateCommand())
 		{
 			if (output != null)
 			{
 				output.text = "clear";
 			}
-			clearstatus.CommandText = query;
+			deleteCommand.CommandText = query;
 
-			clearstatus.Parameters.AddWithValue("@id", id);
+			deleteCommand.Parameters.AddWithValue("@id", id);
 
-			clearstatus.ExecuteNonQuery();
+			deleteCommand.ExecuteNonQuery();
 
 
 		}
