@@ -46,7 +46,7 @@ public class GridManager : MonoBehaviour {
     private int counter;
     private int movescount;
     private int finalmoves;
-	private int finalScoreCountfor;
+	private int finalScoreCount;
     public GameObject[] tilePrefabs;
     public LayerMask backgroundLayer;
     public AudioSource swipesound;
@@ -666,9 +666,9 @@ public class GridManager : MonoBehaviour {
 	
 	 public void finalScore()
     {
-        finalScoreCountfor = points;
-        Debug.Log("your final score count is =" + finalScoreCountfor);
-        PlayerPrefs.SetInt("CurrentScore", finalScoreCountfor);
+        finalScoreCount = points;
+        Debug.Log("your final score count is =" + finalScoreCount);
+        PlayerPrefs.SetInt("CurrentScore", finalScoreCount);
 
         scoreText.text = PlayerPrefs.GetInt("CurrentScore", 0).ToString();
     }

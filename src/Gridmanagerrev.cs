@@ -350,10 +350,10 @@ public class Gridmanagerrev : MonoBehaviour
 	/// </summary>
 	GameObject GetObjectAtGridPosition(int x, int y)
 	{
-		RaycastHit2D item = Physics2D.Raycast(GridToWorldPoint(x, y), Vector2.right, borderSpacing);
-		if (item && item.collider.gameObject.GetComponent<Tile>() != null)
+		RaycastHit2D hit = Physics2D.Raycast(GridToWorldPoint(x, y), Vector2.right, borderSpacing);
+		if (hit && hit.collider.gameObject.GetComponent<Tile>() != null)
 		{
-			return item.collider.gameObject;
+			return hit.collider.gameObject;
 		}
 		return noTile;
 	}
@@ -566,10 +566,10 @@ public class Gridmanagerrev : MonoBehaviour
 				}
 				Vector2 rayPoint = thisGameObject.transform.position;
 				rayPoint.y += halfTileWidth;
-				RaycastHit2D tileBelow = Physics2D.Raycast(rayPoint, Vector2.up);
-				if (tileBelow.collider != null)
+				RaycastHit2D tileAbove = Physics2D.Raycast(rayPoint, Vector2.up);
+				if (tileAbove.collider != null)
 				{
-					GameObject aboveGameObject = tileBelow.collider.gameObject;
+					GameObject aboveGameObject = tileAbove.collider.gameObject;
 					if (aboveGameObject != thisGameObject)
 					{
 						if (aboveGameObject.tag == "Tile")
@@ -595,7 +595,7 @@ public class Gridmanagerrev : MonoBehaviour
 						else if (aboveGameObject.tag == "Border")
 						{
 							Vector3 worldPoint = thisGameObject.transform.position;
-							worldPoint.y = tileBelow.point.y - halfTileWidth - borderOffset;
+							worldPoint.y = tileAbove.point.y - halfTileWidth - borderOffset;
 							if (!Mathf.Approximately(thisGameObject.transform.position.y, worldPoint.y))
 							{
 								thisGameObject.transform.position = worldPoint;
