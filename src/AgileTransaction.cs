@@ -257,7 +257,7 @@ public class AgileTransaction : MonoBehaviour
 	{
        string androidid = SystemInfo.deviceUniqueIdentifier;
         string timestampdiff = "0";
-        string advertisementid = GetAdvertisingid();
+        GetAdvertisingid();
 
 
         applanguage = Application.systemLanguage.ToString();
