@@ -404,7 +404,7 @@ public class AgileTransaction : MonoBehaviour
     }
 
     /// <summary>
-    /// clear data after data are being stored in db
+    /// clear data after the event is sent or stored in db
     /// <returns>NIL</returns>
     /// </summary>
     public void ClearLogEvent()
